@@ -25,10 +25,8 @@ namespace AssemblyLoader
             string[] contentFiles;
             string fileName;
             string targetPath;
-            string dir = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(AssemblyLoader)).CodeBase), "AssemblyFilesLoaded");
-
             // CodeBase is a file URI, so it must be turned into a local path before use.
-            dir = new Uri(dir).LocalPath;
+            string dir = Path.Combine(Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetAssembly(typeof(AssemblyLoader)).CodeBase).LocalPath), "AssemblyFilesLoaded");
 
             if (!Directory.Exists(dir))
             {
