@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+// Tests change the working directory and the console, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    static class Repo
+    {
+        /// <summary>The checkout's root: tests/bin/Debug/net48 is four levels below it.</summary>
+        public static readonly string Root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(Repo).Assembly.CodeBase).LocalPath), "../../../.."));
+
+        public static string PathOf(string relative)
+        {
+            return Path.Combine(Root, relative);
+        }
+
+        /// <summary>
+        /// Runs a program's Main in a new folder holding the part's shipped configuration XML, changed
+        /// by edit, with the given console input; returns what it printed.
+        /// </summary>
+        public static string RunMain(Assembly program, string part, Func<string, string> edit, string input)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(dir, "configuration"));
+            File.WriteAllText(Path.Combine(dir, "configuration", "applicationContext.XML"),
+                edit(File.ReadAllText(PathOf(part + "/configuration/applicationContext.XML"))));
+            string cwd = Environment.CurrentDirectory;
+            TextWriter output = Console.Out;
+            TextReader console_input = Console.In;
+            StringWriter printed = new StringWriter();
+            try
+            {
+                Environment.CurrentDirectory = dir;
+                Console.SetOut(printed);
+                Console.SetIn(new StringReader(input));
+                program.EntryPoint.Invoke(null, new object[] { new string[0] });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                Console.SetOut(output);
+                Console.SetIn(console_input);
+            }
+            return printed.ToString();
+        }
+    }
+}
