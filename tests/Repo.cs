@@ -13,6 +13,17 @@ namespace Tests
         /// <summary>The checkout's root: tests/bin/Debug/net48 is four levels below it.</summary>
         public static readonly string Root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(Repo).Assembly.CodeBase).LocalPath), "../../../.."));
 
+        /// <summary>
+        /// Makes a new folder in the temp folder the working directory and creates the given
+        /// subfolders in it (by relative names, so that a name such as C:\Faxes stays one folder).
+        /// </summary>
+        public static void EnterNewFolder(params string[] folders)
+        {
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            foreach (string folder in folders)
+                Directory.CreateDirectory(folder);
+        }
+
         public static string PathOf(string relative)
         {
             return Path.Combine(Root, relative);
@@ -20,21 +31,20 @@ namespace Tests
 
         /// <summary>
         /// Runs a program's Main in a new folder holding the part's shipped configuration XML, changed
-        /// by edit, with the given console input; returns what it printed.
+        /// by edit, and the given folders, with the given console input; returns what it printed.
         /// </summary>
-        public static string RunMain(Assembly program, string part, Func<string, string> edit, string input)
+        public static string RunMain(Assembly program, string part, Func<string, string> edit, string input, params string[] folders)
         {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(Path.Combine(dir, "configuration"));
-            File.WriteAllText(Path.Combine(dir, "configuration", "applicationContext.XML"),
-                edit(File.ReadAllText(PathOf(part + "/configuration/applicationContext.XML"))));
             string cwd = Environment.CurrentDirectory;
             TextWriter output = Console.Out;
             TextReader console_input = Console.In;
             StringWriter printed = new StringWriter();
             try
             {
-                Environment.CurrentDirectory = dir;
+                EnterNewFolder(folders);
+                Directory.CreateDirectory("configuration");
+                File.WriteAllText("configuration/applicationContext.XML",
+                    edit(File.ReadAllText(PathOf(part + "/configuration/applicationContext.XML"))));
                 Console.SetOut(printed);
                 Console.SetIn(new StringReader(input));
                 program.EntryPoint.Invoke(null, new object[] { new string[0] });
