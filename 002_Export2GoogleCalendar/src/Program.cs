@@ -86,12 +86,12 @@ namespace Export2GoogleCalendar
 
         private void DevelopmentSaveCalendarToWebServer(List<CalendarConfig> calendar_items_storage)
         {
-            CalendarServiceReference.CalendarSoapClient calendarService = new CalendarServiceReference.CalendarSoapClient();
+            DaldaliaWebCalendar.CalendarSoapClient calendarService = new DaldaliaWebCalendar.CalendarSoapClient();
 
-            CalendarServiceReference.ArrayOfString event_names = new CalendarServiceReference.ArrayOfString();
-            CalendarServiceReference.ArrayOfString event_messages = new CalendarServiceReference.ArrayOfString();
-            CalendarServiceReference.ArrayOfDateTime begin_dates = new CalendarServiceReference.ArrayOfDateTime();
-            CalendarServiceReference.ArrayOfDateTime end_dates = new CalendarServiceReference.ArrayOfDateTime();
+            DaldaliaWebCalendar.ArrayOfString event_names = new DaldaliaWebCalendar.ArrayOfString();
+            DaldaliaWebCalendar.ArrayOfString event_messages = new DaldaliaWebCalendar.ArrayOfString();
+            DaldaliaWebCalendar.ArrayOfDateTime begin_dates = new DaldaliaWebCalendar.ArrayOfDateTime();
+            DaldaliaWebCalendar.ArrayOfDateTime end_dates = new DaldaliaWebCalendar.ArrayOfDateTime();
 
             //sort out the list to be able to pass in as an array
             foreach (CalendarConfig c in calendar_items_storage)

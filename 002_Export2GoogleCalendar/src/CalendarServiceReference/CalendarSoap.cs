@@ -1,4 +1,5 @@
 namespace Export2GoogleCalendar.CalendarServiceReference {
+    using Export2GoogleCalendar.DaldaliaWebCalendar;
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

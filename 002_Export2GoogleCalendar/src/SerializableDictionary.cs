@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Export2GoogleCalendar
+{
+    public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>
+    {
+    }
+}
