@@ -5,8 +5,6 @@ using Spring.Context;
 using Spring.Context.Support;
 
 using BulletOnRails4NET.Controllers;
-using BulletOnRails4NET.HelperClasses.QueryObject;
-using BulletOnRails4NET.Routers;
 
 using ElvoDor.Models.physical;
 using ElvoDor.Models.logical;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 
 using ElvoDor.Models.physical;
-using BulletOnRails4NET.Models;
 using BulletOnRails4NET;
 
 

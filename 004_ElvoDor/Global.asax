@@ -1,0 +1,1 @@
+<%@ Application Inherits="ElvoDor.MvcApplication" Language="C#" %>
