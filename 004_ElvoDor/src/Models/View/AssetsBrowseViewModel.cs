@@ -41,7 +41,7 @@ namespace ElvoDor.Models.View
                 foreach (string fileName in fileEntries)
                 {
 
-                    this.WebsiteAssets.Add(fileName.Replace(replace_string, url_to_base + "assets").Replace('\\', '/'));
+                    this.WebsiteAssets.Add(fileName.Replace(replace_string, url_to_base).Replace('\\', '/'));
 
                 }
 

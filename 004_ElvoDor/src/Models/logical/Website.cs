@@ -36,7 +36,7 @@ namespace ElvoDor.Models.logical
         public void RenderWebsite()
         {
             _pages_db = new Repository<Page>();
-            IEnumerable<Page> site_pages = _pages_db.GetAll().OrderBy(page_rows => page_rows.ParentPageID).ThenBy(page_rows => page_rows.Position);
+            IEnumerable<Page> site_pages = _pages_db.GetAll().Where(page_rows => page_rows.WebsiteID == WebsiteID).OrderBy(page_rows => page_rows.ParentPageID).ThenBy(page_rows => page_rows.Position);
 
             PopulateChildHierarchy(site_pages);
 
@@ -102,7 +102,7 @@ namespace ElvoDor.Models.logical
         public void RenderPage(Page page, string html_template_file, string base_url, int current_page_level)
         {
             //don't process the page if out of scope
-            if (current_page_level >= GeneConfiguration.GetInstance().MaxLevels)
+            if (current_page_level <= GeneConfiguration.GetInstance().MaxLevels)
             {
                 
                 //check if it's an external url or internal
@@ -213,7 +213,7 @@ namespace ElvoDor.Models.logical
                     {
                         Directory.CreateDirectory(folder_name);
                     }
-                    string image_browser = UrlHelper.AddPathToRoot("{site_root}website/assetsbrowse?Type=Link&Levels=" + current_page_level);
+                    string image_browser = UrlHelper.AddPathToRoot("{site_root}Website/AssetsBrowse?Type=Link&levels_to_base=" + current_page_level);
                     string html_to_inject_with_urls_fixed = HtmlToInjectForEditing.Replace("${ELVODOR-URL-IMAGE-BRWSR}", image_browser);
 
                     body.InnerHtml = UrlHelper.AddPathToRoot(html_to_inject_with_urls_fixed.Replace("${ELVODOR-PAGE-PREVIEW}", body.InnerHtml))
