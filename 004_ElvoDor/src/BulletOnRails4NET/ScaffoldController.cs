@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data.Linq.Mapping;
 using System.Linq;
+using System.Reflection;
 using System.Web.Mvc;
 using Suteki.Common.Repositories;
 
@@ -12,8 +13,14 @@ namespace BulletOnRails4NET.Controllers
     /// </summary>
     public class ScaffoldController<T> : Controller where T : class, new()
     {
-        private static readonly string KeyName = typeof(T).GetProperties()
-            .Single(p => p.GetCustomAttributes(typeof(ColumnAttribute), false).Cast<ColumnAttribute>().Any(c => c.IsPrimaryKey)).Name;
+        private static readonly PropertyInfo Key = typeof(T).GetProperties()
+            .Single(p => p.GetCustomAttributes(typeof(ColumnAttribute), false).Cast<ColumnAttribute>().Any(c => c.IsPrimaryKey));
+
+        /// <summary>Sets the item's properties from the form's fields named prefix.Property (or Property).</summary>
+        private void UpdateFromForm(T item, string prefix, FormCollection formValues)
+        {
+            UpdateModel(item, prefix, null, new[] { Key.Name }, formValues.ToValueProvider());
+        }
 
         /// <summary>Inserts a row from the form's fields; answers its new ID as JSON.</summary>
         [AcceptVerbs(HttpVerbs.Post)]
@@ -21,10 +28,10 @@ namespace BulletOnRails4NET.Controllers
         {
             Repository<T> repository = new Repository<T>();
             T item = new T();
-            UpdateModel(item, "", null, new[] { KeyName }, formValues.ToValueProvider());
+            UpdateFromForm(item, "", formValues);
             repository.InsertOnSubmit(item);
             repository.SubmitChanges();
-            return Json(new { ID = typeof(T).GetProperty(KeyName).GetValue(item, null) });
+            return Json(new { ID = Key.GetValue(item, null) });
         }
 
         /// <summary>Changes the row of that id by the form's fields; answers its ID as JSON.</summary>
@@ -32,7 +39,7 @@ namespace BulletOnRails4NET.Controllers
         public virtual JsonResult Edit(int id, FormCollection formValues)
         {
             Repository<T> repository = new Repository<T>();
-            UpdateModel(repository.GetById(id), "", null, new[] { KeyName }, formValues.ToValueProvider());
+            UpdateFromForm(repository.GetById(id), "", formValues);
             repository.SubmitChanges();
             return Json(new { ID = id });
         }
@@ -49,7 +56,7 @@ namespace BulletOnRails4NET.Controllers
                 .Select(key => int.Parse(key.Substring(0, key.IndexOf('.')))).Distinct().ToList();
             foreach (int id in ids)
             {
-                UpdateModel(repository.GetById(id), id.ToString(), null, new[] { KeyName }, formValues.ToValueProvider());
+                UpdateFromForm(repository.GetById(id), id.ToString(), formValues);
             }
             repository.SubmitChanges();
             return Json(new { IDs = ids });
