@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Npgsql;
 using Xunit;
 
 // Tests change the working directory and the console, so they run one at a time.
@@ -22,6 +23,19 @@ namespace Tests
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
             foreach (string folder in folders)
                 Directory.CreateDirectory(folder);
+        }
+
+        /// <summary>Runs the SQL on PostgreSQL with the values as parameters @p0, @p1, ...; returns its first value.</summary>
+        public static object Sql(string connection_string, string sql, params object[] values)
+        {
+            using (NpgsqlConnection connection = new NpgsqlConnection(connection_string))
+            using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
+            {
+                connection.Open();
+                for (int i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("p" + i, values[i] ?? DBNull.Value);
+                return command.ExecuteScalar();
+            }
         }
 
         public static string PathOf(string relative)

@@ -5,7 +5,6 @@ using System.Linq;
 using CalendarServers;
 using Castle.ActiveRecord.Framework.Config;
 using Export2GoogleCalendar;
-using Npgsql;
 using Spring.Context.Support;
 using Xunit;
 
@@ -36,15 +35,7 @@ namespace Tests.Export2GoogleCalendarPart
 
         static void Execute(string sql, params object[] values)
         {
-            string connection_string = new XmlConfigurationSource(Path.Combine(Part, "appconfig.xml")).Properties["connection.connection_string"];
-            using (NpgsqlConnection connection = new NpgsqlConnection(connection_string))
-            using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
-            {
-                connection.Open();
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("p" + i, values[i] ?? DBNull.Value);
-                command.ExecuteNonQuery();
-            }
+            Repo.Sql(new XmlConfigurationSource(Path.Combine(Part, "appconfig.xml")).Properties["connection.connection_string"], sql, values);
         }
 
         /// <summary>Adds an event; days as yyyy-MM-dd, times as HH:mm.</summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Xml.Linq;
-using Npgsql;
 using WebHost;
 
 namespace Tests.ElvoDorPart
@@ -40,14 +39,7 @@ namespace Tests.ElvoDorPart
         public static object Sql(string sql, params object[] values)
         {
             string connection_string = (string)XDocument.Load(PathOf("Web.config")).Descendants("add").First(a => (string)a.Attribute("name") == "CMSDB").Attribute("connectionString");
-            using (NpgsqlConnection connection = new NpgsqlConnection(connection_string))
-            using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
-            {
-                connection.Open();
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("p" + i, values[i]);
-                return command.ExecuteScalar();
-            }
+            return Repo.Sql(connection_string, sql, values);
         }
 
         /// <summary>A GET, or a POST of the form's fields ("a=1&amp;b=2"); redirects are not followed.</summary>
