@@ -73,6 +73,10 @@ namespace Tests.ElvoDorPart
             JArray home = JArray.Parse(_site.Request("/Contents/ContentsForPage/1").Body);
             Assert.Equal(new[] { "Extra <i>changed</i>", "Hello <p>Welcome home.</p>" }, home.Select(c => c["Title"] + " " + c["Html"]).OrderBy(c => c));
             Assert.Equal("<p>us</p>", Site.Sql("SELECT \"Html\" FROM \"Content\" WHERE \"ID\" = 2"));
+
+            Site.Sql("INSERT INTO \"Website\" (\"TemplateFolder\", \"TemplateMainFile\") VALUES ('basic', 'index.htm');"
+                + "INSERT INTO \"Page\" (\"WebsiteID\", \"Position\", \"Title\", \"Url\") VALUES (2, 0, 'Not mine', 'x.htm')");
+            Assert.Equal(404, _site.Request("/Contents/ContentsForPage/7").Status);
         }
 
         [Fact]

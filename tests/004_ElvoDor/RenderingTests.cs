@@ -73,6 +73,17 @@ namespace Tests.ElvoDorPart
         }
 
         [Fact]
+        public void ContentEditsStayStringsInsideTheirScript()
+        {
+            string script = ContentRendererHelper.AddContentEditsToPage(3, new[] { new Content { ID = 3, PageID = 3, Title = "Team",
+                Html = "<p>One</p>\r\n<script>go();</script>", ElementMatchCriteria = "say \"hi\"", AttributeToMatch = "title" } });
+
+            Assert.Contains("_contents_hash[\"title='say \\\"hi\\\"'\"] = {", script);
+            Assert.Contains("\"Html\":\"\\u003cp>One\\u003c/p>\\r\\n\\u003cscript>go();\\u003c/script>\"", script);
+            Assert.Equal(script.Length - "</script>".Length, script.IndexOf("</script>"));
+        }
+
+        [Fact]
         public void PreviewIsAnsweredByTheHtmlHandler()
         {
             Assert.Equal("<H1>Hello World from HtmlHttpHandler! 1 about/&lt;b&gt;.htm</H1>", _site.Request("/preview/1/about/%3Cb%3E.htm").Body);

@@ -35,6 +35,11 @@ namespace ElvoDor.Controllers
         public ActionResult ContentsForPage(int id)
         {
             Repository<Content> contentRepo = new Repository<Content>();
+            Usr current_user = new Repository<Usr>().GetAll().Where(u => u.Username == User.Identity.Name).SingleOrDefault();
+            Page page = new Repository<Page>().GetById(id);
+            // Only the pages of the user's own website.
+            if (current_user == null || page == null || current_user.WebsiteID == null || page.WebsiteID != current_user.WebsiteID)
+                return HttpNotFound();
 
             var contentData = contentRepo.GetAll().Where(data_rows => data_rows.PageID == id).Select(data_rows => new ContentEdit(data_rows));
 

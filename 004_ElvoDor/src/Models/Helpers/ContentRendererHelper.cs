@@ -21,11 +21,11 @@ namespace ElvoDor.Models.Helpers
 
                 content_string.Append("_contents_hash[\"");
 
-                content_string.Append((content.AttributeToMatch ?? "id").Trim());
+                content_string.Append((content.AttributeToMatch ?? "id").Trim().EscapeJS());
 
                 content_string.Append("='");
 
-                content_string.Append(content.ElementMatchCriteria);
+                content_string.Append(content.ElementMatchCriteria.EscapeJS());
                 content_string.Append("'\"] = {");
 
                 content_string.Append("\"ID\":\"");
@@ -37,11 +37,11 @@ namespace ElvoDor.Models.Helpers
                 content_string.Append("\",  ");
 
                 content_string.Append("\"ElementMatchCriteria\":\"");
-                content_string.Append(content.ElementMatchCriteria);
+                content_string.Append(content.ElementMatchCriteria.EscapeJS());
                 content_string.Append("\", ");
 
                 content_string.Append("\"AttributeToMatch\":\"");
-                content_string.Append(content.AttributeToMatch);
+                content_string.Append(content.AttributeToMatch?.EscapeJS());
                 content_string.Append("\", ");
 
                 content_string.Append("\"Html\":\"");
@@ -65,7 +65,9 @@ namespace ElvoDor.Models.Helpers
         {
             return (str.Replace("\\", "\\\\")
                         .Replace("\"", "\\\"")
-                        .Replace("\n", "\\n"));
+                        .Replace("\n", "\\n")
+                        .Replace("\r", "\\r")
+                        .Replace("<", "\\u003c"));
         }
     }
 }
