@@ -15,7 +15,9 @@ namespace AssemblyLoader
         public static ObservableCollection<TypeInfo> LoadAssemblies(string[] paths)
         {
 
-            // Dependencies of inspected assemblies can only be resolved through this event.
+            // Dependencies of inspected assemblies can only be resolved through this event, which
+            // gets the handler once however often this is called.
+            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= AssemblyLoader.ReflectionOnlyAssemblyResolve;
             AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += AssemblyLoader.ReflectionOnlyAssemblyResolve;
 
             string appDomainName = AppDomain.CurrentDomain.FriendlyName;
@@ -37,15 +39,17 @@ namespace AssemblyLoader
                 fileName = Path.GetFileName(path);
                 targetPath = Path.Combine(dir, fileName);
                 // Files with the same name from different folders overwrite each other, and the
-                // last one wins.
-                File.Copy(path, targetPath, true);
+                // last one wins. A copy that an earlier call loaded stays locked, and is the one that
+                // loads again.
+                if (!AppDomain.CurrentDomain.ReflectionOnlyGetAssemblies().Any(a => string.Equals(a.Location, targetPath, StringComparison.OrdinalIgnoreCase)))
+                    File.Copy(path, targetPath, true);
                 if (AssemblyLoader.isDotNetAssembly(targetPath))
                 {
-                    catalogAssemblies = Assembly.ReflectionOnlyLoadFrom(targetPath);
 
 
                     try
                     {
+                        catalogAssemblies = Assembly.ReflectionOnlyLoadFrom(targetPath);
                         Type[] catalog = catalogAssemblies.GetTypes();
 
                         foreach (Type t in catalog)
@@ -57,10 +61,19 @@ namespace AssemblyLoader
                     }
                     catch (System.Reflection.ReflectionTypeLoadException ex)
                     {
+                        // The types that did load are listed all the same.
+                        foreach (Type t in ex.Types.Where(t => t != null))
+                        {
+                            types.Add(new TypeInfo(t));
+                        }
                         foreach (Exception exSub in ex.LoaderExceptions)
                         {
                             Console.Out.WriteLine(exSub.Message);
                         }
+                    }
+                    catch (BadImageFormatException ex)
+                    {
+                        Console.Out.WriteLine(ex.Message);
                     }
 
 
@@ -75,25 +88,23 @@ namespace AssemblyLoader
         }
 
         /// <summary>
-        /// Resolves a reflection-only dependency by its simple name plus ".dll". If no such file
-        /// exists, it falls back to a reflection-only load by full name, which throws if that
-        /// cannot be found.
+        /// Resolves a reflection-only dependency by its simple name plus ".dll" in the folder of the
+        /// assembly that needs it, which is the copy folder. If no such file exists, it falls back
+        /// to a reflection-only load by full name, which throws if that cannot be found.
         /// </summary>
         public static Assembly ReflectionOnlyAssemblyResolve(object sender, ResolveEventArgs args)
         {
 
             AssemblyName assemblyName = new AssemblyName(args.Name);
 
-            string dependentAssemblyFilename = assemblyName.Name + ".dll";
+            string dependentAssemblyFilename = Path.Combine(Path.GetDirectoryName(args.RequestingAssembly.Location), assemblyName.Name + ".dll");
 
             //This will often fail.
 
             if (File.Exists(dependentAssemblyFilename))
             {
 
-                // The name is relative, so it resolves against the process working directory, not
-                // the copy folder.
-                return Assembly.ReflectionOnlyLoadFrom(assemblyName.Name + ".dll");
+                return Assembly.ReflectionOnlyLoadFrom(dependentAssemblyFilename);
 
             }
             else
@@ -164,10 +175,12 @@ namespace AssemblyLoader
 
                 ushort offAddress;
 
-                // The reader now sits just past the 20-byte file header. Skipping 0x60 more bytes
-                // of the optional header lands on the first data directory entry. If the position
-                // exceeds 65535, the conversion throws and the method returns false.
-                offAddress = System.Convert.ToUInt16(System.Convert.ToUInt16(fStream.Position) + 0x60);
+                // The reader now sits just past the 20-byte file header, on the optional header's
+                // magic. Skipping 0x60 bytes of a PE32 optional header (0x70 of a PE32+ one, magic
+                // 0x20b) lands on the first data directory entry. If the position exceeds 65535, the
+                // conversion throws and the method returns false.
+                ushort wMagic = fBinReader.ReadUInt16();
+                offAddress = System.Convert.ToUInt16(System.Convert.ToUInt16(fStream.Position) - 2 + (wMagic == 0x20b ? 0x70 : 0x60));
                 fStream.Position = offAddress;
 
                 //Array with #16 Datadirectories
