@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Tourreau.Gilles.FaxDotNet;
 
 namespace FaxServerNET
@@ -11,6 +12,8 @@ namespace FaxServerNET
 
         private FileSystemWatcher _watcher;
 
+        private Timer _retry_timer;
+
         private FaxServer _fax_server;
 
 		public IFaxRelayer FaxRelayer { get; set; }
@@ -20,37 +23,47 @@ namespace FaxServerNET
 	    public string ReceivedFaxesFolderPath
 	    {
 			get { return _watcher.Path; }
-			set { _watcher.Path = value; }
+			set { _watcher.Path = value; _watcher.EnableRaisingEvents = true; }
 	    }
 
 	    public FaxCore()
         {
-            _watcher = new FileSystemWatcher {Path = "C:\\Faxes"};
+            // C:\Faxes is watched until another folder is set, if it exists.
+            _watcher = new FileSystemWatcher();
 	        _watcher.Created += OnFaxReceived;
-            _watcher.EnableRaisingEvents = true;
+            if (Directory.Exists("C:\\Faxes"))
+            {
+                _watcher.Path = "C:\\Faxes";
+                _watcher.EnableRaisingEvents = true;
+            }
 
             _fax_server = new FaxServer(null, "Fax");
 
             _files_to_process = new List<string>();
+            _retry_timer = new Timer(state => { lock (_files_to_process) TryRelayReceivedFaxes(); }, null, 1000, 1000);
         }
 
         /// <summary>
-        /// Blocks until the console reads "Exit"; watcher events keep being handled on other
-        /// threads meanwhile.
+        /// Blocks until the console reads "Exit", or its input ends; watcher events keep being
+        /// handled on other threads meanwhile.
         /// </summary>
         public void RunServer()
         {
-            while(Console.In.ReadLine() != "Exit");
+            string line;
+            while((line = Console.In.ReadLine()) != null && line != "Exit");
         }
 
         private void OnFaxReceived(object sender, FileSystemEventArgs e)
         {
             Console.WriteLine("A new  file has been created!");
 
-            // Files that are not ready yet stay queued and are only retried when the next Created
-            // event arrives.
-            _files_to_process.Add(e.FullPath);
-			TryRelayReceivedFaxes();
+            // Files that are not ready yet stay queued and are retried every second. Events arrive
+            // on several threads at once, so the queue is only touched under its lock.
+            lock (_files_to_process)
+            {
+                _files_to_process.Add(e.FullPath);
+                TryRelayReceivedFaxes();
+            }
         }
 
         private void TryRelayReceivedFaxes()
@@ -117,6 +130,8 @@ namespace FaxServerNET
         {
             if (dispose && !_fax_server.CheckIsDisposed())
             {
+                _retry_timer.Dispose();
+                _watcher.Dispose();
                 _fax_server.Dispose();
             }
         }

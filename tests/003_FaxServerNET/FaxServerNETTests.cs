@@ -11,7 +11,7 @@ namespace Tests.FaxServerNETPart
     /// <summary>FaxCore and its relayer as the shipped XML joins them, in a new working folder.</summary>
     public class FaxServerNETTests : IDisposable
     {
-        static readonly string[] Folders = { "C:\\Faxes", "received", "relayed", "outgoing", "sent" };
+        static readonly string[] Folders = { "received", "relayed", "outgoing", "sent" };
         readonly string _cwd = Environment.CurrentDirectory;
         readonly TextWriter _console = Console.Out;
         readonly StringWriter _printed = new StringWriter();
@@ -48,20 +48,15 @@ namespace Tests.FaxServerNETPart
         }
 
         [Fact]
-        public void FaxStillBeingWrittenIsRelayedWhenTheNextArrives()
+        public void FaxStillBeingWrittenIsRelayedOnceWritten()
         {
             using (FileStream writer = new FileStream("received/held.txt", FileMode.Create, FileAccess.Write, FileShare.Read))
             {
                 writer.WriteByte(1);
-                Thread.Sleep(1000);
+                Thread.Sleep(1500);
                 Assert.False(File.Exists("relayed/held.txt"));
             }
-            Thread.Sleep(500);
-            Assert.False(File.Exists("relayed/held.txt"));
 
-            File.WriteAllText("received/next.txt", "fax");
-
-            Assert.True(WaitFor("relayed/next.txt"));
             Assert.True(WaitFor("relayed/held.txt"));
         }
 
