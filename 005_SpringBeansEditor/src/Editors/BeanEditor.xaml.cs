@@ -45,13 +45,18 @@ public partial class BeanEditor : UserControl, IEditor
     public void ShowXMLElement(XmlElement object_element)
     {
         IDTxt.Text = object_element.Attributes["id"].Value;
-        // "Ns.T, Asm, Version=1" splits into "Ns.T" and "Asm"; later parts are dropped. Only a
-        // value with a comma updates the two boxes.
+        // "Ns.T, Asm, Version=1" splits into "Ns.T" and "Asm"; later parts are dropped. A value
+        // without a comma is the type alone, with no assembly.
         string[] type_and_assembly = object_element.Attributes["type"].Value.Split(new[] { ',' });
         if (type_and_assembly.Length > 1)
         {
             TypeTxt.Text = type_and_assembly[0];
             AssemblyTxt.Text = type_and_assembly[1].Trim();
+        }
+        else
+        {
+            TypeTxt.Text = type_and_assembly[0];
+            AssemblyTxt.Text = "";
         }
 
         _xml_element_to_update = object_element;
@@ -78,8 +83,9 @@ public partial class BeanEditor : UserControl, IEditor
         reflection_provider.AddTypeUsed(IDTxt.Text, TypeTxt.Text);
 
         _xml_element_to_update.Attributes["id"].Value = IDTxt.Text;
-        // Rejoined as "Type, Assembly", the form the display split expects.
-        _xml_element_to_update.Attributes["type"].Value = TypeTxt.Text + ", " + AssemblyTxt.Text;
+        // Rejoined as "Type, Assembly", the form the display split expects; a type without an
+        // assembly stays without one.
+        _xml_element_to_update.Attributes["type"].Value = TypeTxt.Text + (AssemblyTxt.Text.Length > 0 ? ", " + AssemblyTxt.Text : "");
         OnBeanChanged();
     }
 
