@@ -76,6 +76,7 @@ namespace SystemsAdmin
             DirectoryEntry directory = new DirectoryEntry("WinNT://" + domainName);
             directory.Children.SchemaFilter.Add("computer");
             foreach (DirectoryEntry child in directory.Children)
+            using (child)
             {
                 string[] tmp = new string[3];
                 tmp[0] = child.Name;
@@ -91,7 +92,8 @@ namespace SystemsAdmin
                 }
 
                 IPAddress[] ips = H.AddressList;
-                IPAddress ip = ips[0];
+                // The first IPv4 address, which is what ARP and the IP setter take.
+                IPAddress ip = ips.FirstOrDefault(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? ips[0];
                 tmp[1] = ip.ToString();
 
                 Byte[] macAddr = new byte[6];
@@ -113,6 +115,7 @@ namespace SystemsAdmin
                 // Use a thread to call Refresh, and continue to get all of the computer.
                 new Thread(comp.Refresh).Start();
             }
+            directory.Dispose();
             return computers;
         }
 
@@ -131,6 +134,10 @@ namespace SystemsAdmin
             catch (Exception e)
             {
                 // Something bad happened, no connection. IsON keeps its previous value.
+            }
+            finally
+            {
+                pingSender.Dispose();
             }
         }
 
