@@ -201,13 +201,16 @@ namespace Export2GoogleCalendar
 
                 // When the end date is not after the begin date, the event is treated as a single
                 // day. The end time is moved to one hour after the begin time only when the begin
-                // time is later than the end time. An equal begin and end time is left as it is.
+                // time is later than the end time, on the next day when that hour passes midnight.
+                // An equal begin and end time is left as it is.
                 if (begin_date >= cconfig.EndDate)
                 {
                     end_date = cconfig.BeginDate;
                     if (begin_time > end_time)
                     {
                         end_time = begin_time.AddHours(1);
+                        if (end_time.Date > begin_time.Date && end_time.TimeOfDay.TotalSeconds > 0)
+                            end_date = end_date.AddDays(1);
                     }
                 }
                 else
@@ -315,7 +318,7 @@ namespace Export2GoogleCalendar
 
                                     foreach (XmlNode child in n.ChildNodes)
                                     {
-                                        if (child != null && child.Attributes.Count > 0)
+                                        if (child != null && child.Attributes != null && child.Attributes.Count > 0)
                                         {
                                             // The first attribute of each setting element becomes
                                             // the key, and its inner text becomes the value.

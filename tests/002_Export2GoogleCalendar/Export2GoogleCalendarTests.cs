@@ -116,7 +116,7 @@ namespace Tests.Export2GoogleCalendarPart
         }
 
         [Fact]
-        public void RefusedEventIsLoggedAndTheRunGoesOn()
+        public void LateEventEndsAnHourLaterOnTheNextDay()
         {
             Event("NORTH", "Late", "2025-03-03", "2025-03-03", "23:30", "08:00");
             Event("SOUTH", "Assembly", "2025-04-01", "2025-04-01", "10:00", "11:00");
@@ -124,8 +124,8 @@ namespace Tests.Export2GoogleCalendarPart
 
             string log = Logged(() => Configured().Run());
 
-            Assert.Contains("The batch operation with Title Late failed.", log);
-            Assert.Empty(Google.Calendars[North]);
+            Assert.DoesNotContain("failed", log);
+            Assert.Equal("2025-03-03 23:30 / 2025-03-04 00:30", When(North, "Late"));
             Assert.Equal("Assembly", Google.Calendars[South].Single().Title);
             Assert.Equal(calls + 1, Website.Calls);
         }
