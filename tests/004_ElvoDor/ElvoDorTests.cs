@@ -8,6 +8,13 @@ namespace Tests.ElvoDorPart
     {
         readonly Site _site = new Site();
 
+        /// <summary>Adds website 2, which is not the editor's, with its page 7.</summary>
+        static void AddOtherWebsitesPage()
+        {
+            Site.Sql("INSERT INTO \"Website\" (\"TemplateFolder\", \"TemplateMainFile\") VALUES ('basic', 'index.htm');"
+                + "INSERT INTO \"Page\" (\"WebsiteID\", \"Position\", \"Title\", \"Url\") VALUES (2, 0, 'Not mine', 'x.htm')");
+        }
+
         [Fact]
         public void SignInRefusesAWrongPasswordAndLetsTheUserInAndOut()
         {
@@ -51,8 +58,7 @@ namespace Tests.ElvoDorPart
         [Fact]
         public void GetPagesAnswersTheUsersWebsitesPagesByParentInPositionOrder()
         {
-            Site.Sql("INSERT INTO \"Website\" (\"TemplateFolder\", \"TemplateMainFile\") VALUES ('basic', 'index.htm');"
-                + "INSERT INTO \"Page\" (\"WebsiteID\", \"Position\", \"Title\", \"Url\") VALUES (2, 0, 'Not mine', 'x.htm')");
+            AddOtherWebsitesPage();
 
             JObject pages = JObject.Parse(_site.SignedIn().Request("/Website/GetPages").Body);
 
@@ -74,8 +80,7 @@ namespace Tests.ElvoDorPart
             Assert.Equal(new[] { "Extra <i>changed</i>", "Hello <p>Welcome home.</p>" }, home.Select(c => c["Title"] + " " + c["Html"]).OrderBy(c => c));
             Assert.Equal("<p>us</p>", Site.Sql("SELECT \"Html\" FROM \"Content\" WHERE \"ID\" = 2"));
 
-            Site.Sql("INSERT INTO \"Website\" (\"TemplateFolder\", \"TemplateMainFile\") VALUES ('basic', 'index.htm');"
-                + "INSERT INTO \"Page\" (\"WebsiteID\", \"Position\", \"Title\", \"Url\") VALUES (2, 0, 'Not mine', 'x.htm')");
+            AddOtherWebsitesPage();
             Assert.Equal(404, _site.Request("/Contents/ContentsForPage/7").Status);
         }
 
