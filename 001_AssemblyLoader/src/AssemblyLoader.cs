@@ -20,11 +20,8 @@ namespace AssemblyLoader
             AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= AssemblyLoader.ReflectionOnlyAssemblyResolve;
             AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += AssemblyLoader.ReflectionOnlyAssemblyResolve;
 
-            string appDomainName = AppDomain.CurrentDomain.FriendlyName;
-
-            Assembly catalogAssemblies;
+            Assembly assembly;
             ObservableCollection<TypeInfo> types = new ObservableCollection<TypeInfo>();
-            string[] contentFiles;
             string fileName;
             string targetPath;
             // CodeBase is a file URI, so it must be turned into a local path before use.
@@ -49,10 +46,10 @@ namespace AssemblyLoader
 
                     try
                     {
-                        catalogAssemblies = Assembly.ReflectionOnlyLoadFrom(targetPath);
-                        Type[] catalog = catalogAssemblies.GetTypes();
+                        assembly = Assembly.ReflectionOnlyLoadFrom(targetPath);
+                        Type[] assemblyTypes = assembly.GetTypes();
 
-                        foreach (Type t in catalog)
+                        foreach (Type t in assemblyTypes)
                         {
                             types.Add(new TypeInfo(t));
                         }
