@@ -43,15 +43,15 @@ namespace SpringBeansEditor.GUIHelpers
         private void LoadAssemblies()
         {
             TypesProvider provider = TypesProvider.GetInstance();
-            List<string> pom = new List<string>();
+            List<string> paths = new List<string>();
             // Every listed path is passed, not only the selected one, so each Load sends the whole
             // list again.
             foreach (Object o in this.AssembliesList.Items)
             {
-                pom.Add(o.ToString());
+                paths.Add(o.ToString());
             }
 
-            provider.LoadAssemblies(pom.ToArray());
+            provider.LoadAssemblies(paths.ToArray());
         }
 
         private void AddBtn_Click(object sender, RoutedEventArgs e)
