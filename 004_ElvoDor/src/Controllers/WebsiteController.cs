@@ -23,8 +23,8 @@ namespace ElvoDor.Controllers {
         }
         public JsonResult GetPages()
         {
-            WebsiteListViewModel y = new WebsiteListViewModel(GetUserWebsite().WebsiteID);
-            return Json(y, JsonRequestBehavior.AllowGet);
+            WebsiteListViewModel website_list = new WebsiteListViewModel(GetUserWebsite().WebsiteID);
+            return Json(website_list, JsonRequestBehavior.AllowGet);
 
         }
 

@@ -33,11 +33,11 @@ namespace ElvoDor.Controllers
         {
             WebsiteID = website_id;
 
-            CMSDBDataContext mdcdc = new CMSDBDataContext();
+            CMSDBDataContext db = new CMSDBDataContext();
             this.ChildPages = new Dictionary<string, List<PageViewModel>>();
 
 	            var results = (
-	                            from web_list in mdcdc.Pages
+	                            from web_list in db.Pages
 	                            where web_list.WebsiteID == website_id
 	                            orderby web_list.ParentPageID, web_list.Position
 	                            select new PageViewModel()
