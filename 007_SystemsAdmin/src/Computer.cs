@@ -48,7 +48,7 @@ namespace SystemsAdmin
             }
             set
             {
-                string ip_address = value.ToString();
+                string ip_address = value;
                 // The following block of code is a "normalizer" in that it cleans or corrects the given IP address.
                 if (ip_address.Contains(".") && ip_address != "0.0.0.0")
                 {
@@ -78,23 +78,20 @@ namespace SystemsAdmin
             foreach (DirectoryEntry child in directory.Children)
             using (child)
             {
-                string[] tmp = new string[3];
-                tmp[0] = child.Name;
-                IPHostEntry H = null;
+                IPHostEntry host_entry = null;
 
                 try
                 {
-                    H = Dns.GetHostEntry(child.Name);
+                    host_entry = Dns.GetHostEntry(child.Name);
                 }
                 catch (Exception e)
                 {
                     continue; //ignore unknown computers for some reason.
                 }
 
-                IPAddress[] ips = H.AddressList;
+                IPAddress[] ips = host_entry.AddressList;
                 // The first IPv4 address, which is what ARP and the IP setter take.
                 IPAddress ip = ips.FirstOrDefault(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? ips[0];
-                tmp[1] = ip.ToString();
 
                 Byte[] macAddr = new byte[6];
                 int macAddrSize = macAddr.Length;
@@ -102,7 +99,7 @@ namespace SystemsAdmin
                 // GetAddressBytes is in network order and ToInt32 keeps that byte order in memory,
                 // which is what SendARP reads. The result code is ignored, so a failed lookup
                 // leaves macAddr as it was allocated.
-                int myInt = SendARP(BitConverter.ToInt32(ip.GetAddressBytes(), 0), 0, macAddr, ref macAddrSize);
+                SendARP(BitConverter.ToInt32(ip.GetAddressBytes(), 0), 0, macAddr, ref macAddrSize);
                 // Six hyphen-separated hex pairs, e.g. "00-1A-2B-3C-4D-5E".
                 string mac_address = BitConverter.ToString(macAddr, 0, 6);
 
