@@ -62,8 +62,6 @@ namespace Export2GoogleCalendar
             string[] schoolCodes = SchoolCodes.Split(',');  //for handling multiple schools
             string[] calendarIds = CalendarIds.Split(',');
 
-            Dictionary<string, SerializableDictionary<string,string>> handbook = new Dictionary<string, SerializableDictionary<string, string>>();
-
             int i = 0;
             foreach (string schoolCode in schoolCodes)
             {
