@@ -218,7 +218,7 @@ namespace AssemblyLoader
                 return true;
 
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
 
                 return (false);

@@ -84,7 +84,7 @@ namespace SystemsAdmin
                 {
                     host_entry = Dns.GetHostEntry(child.Name);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     continue; //ignore unknown computers for some reason.
                 }
@@ -128,7 +128,7 @@ namespace SystemsAdmin
                 this.IsON = (pingResponse.Status == IPStatus.Success);
                 this.OnPropertyChanged("IsON");
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // Something bad happened, no connection. IsON keeps its previous value.
             }
