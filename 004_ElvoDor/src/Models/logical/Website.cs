@@ -109,9 +109,7 @@ namespace ElvoDor.Models.logical
                 if (page.Url.ToString().IndexOf(':') < 0)
                 {
                     HtmlDocument html = new HtmlDocument();
-                    string outputFile = html_template_file;
-
-                    html.Load(outputFile);
+                    html.Load(html_template_file);
 
                     EntitySet<Content> contents = page.Contents;
 
@@ -132,8 +130,7 @@ namespace ElvoDor.Models.logical
                             {
                                 foreach (HtmlNode item in nodesFound)
                                 {
-                                    n = item;
-                                    n.InnerHtml = content.Html;
+                                    item.InnerHtml = content.Html;
                                 }
                             }
 
@@ -158,13 +155,12 @@ namespace ElvoDor.Models.logical
                             {
                                 foreach (HtmlNode item in nodesFound)
                                 {
-                                    n = item;
                                     //if level is set ...
                                     
                                     if (menu_to_process.StartLevel.HasValue)
-                                        n.InnerHtml = BuildHtmlMenu(page.Page1, page.ID, menu_to_process.EndLevel, current_page_level, "", page.WebsiteID.Value);
+                                        item.InnerHtml = BuildHtmlMenu(page.Page1, page.ID, menu_to_process.EndLevel, current_page_level, "", page.WebsiteID.Value);
                                     else
-                                        n.InnerHtml = BuildHtmlMenu(null, page.ID, menu_to_process.EndLevel, current_page_level, "", page.WebsiteID.Value);
+                                        item.InnerHtml = BuildHtmlMenu(null, page.ID, menu_to_process.EndLevel, current_page_level, "", page.WebsiteID.Value);
                                 }
                             }
 
@@ -318,8 +314,7 @@ namespace ElvoDor.Models.logical
                 sb.AppendLine("</ul>");
                 li_opened = false;
             }
-            string ret_value = sb.ToString();
-            return ret_value;
+            return sb.ToString();
         }
         public void PublishWebsite()
         {
