@@ -50,9 +50,12 @@ namespace Tests.FaxServerNETPart
         [Fact]
         public void FaxStillBeingWrittenIsRelayedOnceWritten()
         {
-            using (FileStream writer = new FileStream("received/held.txt", FileMode.Create, FileAccess.Write, FileShare.Read))
+            // Mono records a file's sharing only after creating it, so the fax is written beside the
+            // watched folder and moved in while still held open.
+            using (FileStream writer = new FileStream("held.txt", FileMode.Create, FileAccess.Write, FileShare.Read | FileShare.Delete))
             {
                 writer.WriteByte(1);
+                File.Move("held.txt", "received/held.txt");
                 Thread.Sleep(1500);
                 Assert.False(File.Exists("relayed/held.txt"));
             }
